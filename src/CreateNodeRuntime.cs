@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Specialized;
+using BelveNex.Plugins;
+using BelveNex.Plugins.Runtime;
+using BelveNex.Plugins.Xml.Actions;
+using BelveNex.Plugins.Xml.Client;
+using BelveNex.Plugins.Xml.Constructs;
+using BelveNex.Plugins.Xml.Data;
+using BelveNex.Plugins.Xml.Binders.Xml;
+using BelveNex.Plugins.Xml.Binders.Common;
+using BelveNex.Plugins.Xml.Activities;
+using BelveNex.Plugins.Xml.Activities.Xml;
+
+namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
+  [ActivityRuntimeAttribute(Executes = typeof(CreateNodeActivity))]
+  public class CreateNodeRuntime : XmlRuntime {
+    /// <summary>
+    /// Copies the binder settings into a CreateNodeConstruct. The exist, insert and not-exist modes
+    /// pass through unchanged to XmlClient.CreateNode, which applies them.
+    /// </summary>
+    protected override void ExecuteStep(ExecuteArgs args) {
+      CreateNodeConstruct construct = new CreateNodeConstruct();
+
+      var Binder = args.Binder as CreateNodeBinder;
+      string SessionName = Binder.SessionName;
+
+      XmlClient.CheckXPath(Binder.RXPath);
+      
+      construct.XPath = Binder.RXPath;
+      construct.NodeName = Binder.RNewNode;
+      construct.NodeValue = Binder.NewValue;
+
+      var ExistMode = Binder.NodeExist;
+      construct.ExistMode = ExistMode;
+      construct.DefaultNameSpace = Binder.DefaultNS;
+      construct.DefautlNameSpacePrefix = Binder.DefaultNSPrefix;
+      var InsertMode = Binder.InsertAt;
+      construct.InsertMode = InsertMode;
+      construct.SpecifiedNodeName = Binder.SpecifiedNode;
+      var NotExist = Binder.SpecifiedNodeNotExist;
+      construct.NotExistMode = NotExist;
+
+      construct.Attributes = new NameValueCollection();
+      var attributes = Binder.AttributeCollection;
+      // Names and values are expanded with ExpandBelveNexString. A repeated attribute name is kept
+      // once, with its values joined by a comma.
+      foreach (var attribute in attributes) {
+        construct.Attributes.Add(ExpandBelveNexString(attribute.Name), ExpandBelveNexString(attribute.Value));
+      }
+
+      construct.NameSpace = new NameValueCollection();
+      var namespaces = Binder.NamespaceCollection;
+      foreach (var ns in namespaces) {
+        var namespacePair = new NameSpace();
+        namespacePair.Prefix = ns.Name;
+        namespacePair.Uri = ns.Value;
+        construct.NameSpace.Add(ExpandBelveNexString(namespacePair.Prefix), ExpandBelveNexString(namespacePair.Uri));
+      }
+
+      Progress = 30;
+
+      Log(Resources.Plugins.Xml.R.ActivityRunningXmlCreateNode, construct.NodeName, construct.NodeValue, construct.XPath);
+
+      // Only a named session is used, never a one-off document, so the new node persists for later
+      // steps and a later Save.
+      XmlClient smSession = GetSession(SessionName) as XmlClient;
+
+      Progress = 60;
+
+      // BelveNex exceptions keep their own error codes. Everything else becomes XML_ERROR_FAILED.
+      try {
+        smSession.CreateNode(construct);
+      } catch (BelveNexException aex) {
+        throw aex;
+      } catch (Exception ex) {
+        ErrorArgs errArgs = new ErrorArgs();
+        GetException(ex, errArgs);
+      }
+
+      Progress = 90;
+    }
+  }
+}
