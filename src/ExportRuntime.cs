@@ -33,7 +33,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml
             // is passed to ExportNode as is.
             if (!config.bExportOverwrite && File.Exists(exportTo))
             {
-                throw new ActivityException(XmlErrors.FileAlreadyExist, R.ErrorFileAlreadyExist_f, exportTo);
+                throw new ActivityException(XmlErrors.XML_ERROR_FILE_ALREADY_EXIST, R.ErrorFileAlreadyExist_f, exportTo);
             }
 
             string exportRootNodeName = config.RExportRootNodeName;

@@ -30,7 +30,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml
 
             string keyContainerName;
             KeyContainerLevel level = config.KeyContainerLevel;
-            if (verifyUsing == SignVerifyMode.KeyContainer)
+            if (verifyUsing == SignVerifyMode.ContainerName)
             {
                 keyContainerName = config.RKeyContainerName;
             }
@@ -45,7 +45,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml
 
             //-------------------keyPair------------------
 
-            if (verifyUsing == SignVerifyMode.KeyPair)
+            if (verifyUsing == SignVerifyMode.KeyPairFile)
             {
                 keyFile = config.RPublicKeyFile;
                 // A missing public key file is reported here, before the session is fetched and
@@ -60,7 +60,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml
             }
 
             Progress = 30;
-            if (verifyUsing == SignVerifyMode.KeyContainer)
+            if (verifyUsing == SignVerifyMode.ContainerName)
                 Log(R.ActivityRunningXmlVerifyKeyContainer, keyContainerName);
             else
                 Log(R.ActivityRunningXmlVerifyKeyPair, keyFile);
@@ -72,7 +72,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml
             {
                 bool isVerified = false;
 
-                if (verifyUsing == SignVerifyMode.KeyContainer)
+                if (verifyUsing == SignVerifyMode.ContainerName)
                     isVerified = session.Verify(keyContainerName, level);
                 else
                     isVerified = session.Verify(keyFile, password);

@@ -1,0 +1,5 @@
+namespace BelveNex.Plugins.Xml.Binders.Xml {
+  public class EndSessionBinder {
+    public string SessionName { get; set; }
+  }
+}

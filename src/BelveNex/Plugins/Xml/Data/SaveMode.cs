@@ -1,0 +1,3 @@
+namespace BelveNex.Plugins.Xml.Data {
+  public enum SaveMode { Original, File, Variable }
+}

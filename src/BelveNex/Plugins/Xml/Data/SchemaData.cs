@@ -1,0 +1,5 @@
+namespace BelveNex.Plugins.Xml.Data {
+  public class SchemaData {
+    public string FileName { get; set; }
+  }
+}

@@ -1,0 +1,7 @@
+namespace BelveNex.Plugins.Xml {
+  /// <summary>
+  /// The XML plug-in, as XmlPluginRuntime names it to the host.
+  /// </summary>
+  public class XmlPlugin {
+  }
+}
