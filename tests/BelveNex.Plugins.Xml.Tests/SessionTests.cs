@@ -27,8 +27,7 @@ namespace BelveNex.Plugins.Xml.Tests {
 
     [Fact]
     public void TextSessionSavesToAVariable() {
-      var host = Run(Open("<a><b/></a>") + "<Save SessionName='s' SaveMode='Variable' RResultVariable='xml'/>");
-      Assert.Equal("<a><b /></a>", host.Variables["xml"]);
+      Assert.Equal("<a><b /></a>", After("<a><b/></a>", ""));
     }
 
     [Theory]

@@ -25,10 +25,17 @@ namespace BelveNex.Plugins.Xml.Tests {
     }
 
     /// <summary>
-    /// A CreateSession step named s on the XML text.
+    /// A CreateSession step named s on the XML text, with the namespace table prefix r for urn:r.
     /// </summary>
     protected static string Open(string xml) {
-      return "<CreateSession SessionName='s' XmlDocFrom='Text' RXmlText='" + SecurityElement.Escape(xml) + "'/>";
+      return "<CreateSession SessionName='s' XmlDocFrom='Text' RXmlText='" + SecurityElement.Escape(xml) + "'><NamespaceCollection Name='r' Value='urn:r'/></CreateSession>";
+    }
+
+    /// <summary>
+    /// The document of session s, opened on the XML text, after the steps.
+    /// </summary>
+    protected string After(string xml, string steps) {
+      return Run(Open(xml) + steps + "<Save SessionName='s' SaveMode='Variable' RResultVariable='xml'/>").Variables["xml"];
     }
 
     protected string Write(string name, string text) {
