@@ -196,7 +196,7 @@ namespace BelveNex.Plugins.Xml.Client {
         DataRow row = table.Rows.Add();
         foreach (XmlNode cell in cells) {
           if (!table.Columns.Contains(cell.Name))
-            table.Columns.Add(cell.Name).DefaultValue = "";
+            table.Columns.Add(cell.Name);
           row[cell.Name] = cell.InnerText;
         }
       }
