@@ -41,15 +41,13 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml
                 foreach (DataRow row in table.Rows)
                 {
                     // Each row element is named after the dataset variable, and each child after
-                    // its column caption.
+                    // its column name.
                     XmlElement newNode = xmlDoc.CreateElement(dataset);
 
                     foreach (DataColumn col in table.Columns)
                     {
-                        XmlElement element = xmlDoc.CreateElement(col.Caption);
-                        // Values are looked up by caption, so columns are matched by caption
-                        // rather than by position.
-                        object value = row[col.Caption];
+                        XmlElement element = xmlDoc.CreateElement(col.ColumnName);
+                        object value = row[col];
                         XmlText text = xmlDoc.CreateTextNode(ConvertResultObjectToString(value));
                         element.AppendChild(text);
                         newNode.AppendChild(element);

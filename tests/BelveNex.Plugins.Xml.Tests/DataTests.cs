@@ -28,6 +28,8 @@ namespace BelveNex.Plugins.Xml.Tests {
       Assert.Equal("Name,Value,Xml|name,Ann,<name>Ann</name>|name,Bob,<name>Bob</name>", Table(host.Datasets["names"]));
       Assert.Equal("<?xml version=\"1.0\" encoding=\"UTF-8\"?><BelveNexDataset><names><Name>name</Name><Value>Ann</Value><Xml>&lt;name&gt;Ann&lt;/name&gt;</Xml></names>"
         + "<names><Name>name</Name><Value>Bob</Value><Xml>&lt;name&gt;Bob&lt;/name&gt;</Xml></names></BelveNexDataset>", host.Variables["xml"]);
+      host.Datasets["names"].Tables[0].Columns["Value"].Caption = "Text of the node";
+      Assert.Contains("<Value>Ann</Value>", Run("<DatasetToXml RDataset='names' RResultVariable='xml'/>", host).Variables["xml"]);
     }
 
     [Theory]
