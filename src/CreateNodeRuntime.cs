@@ -33,7 +33,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
       var ExistMode = Binder.NodeExist;
       construct.ExistMode = ExistMode;
       construct.DefaultNameSpace = Binder.DefaultNS;
-      construct.DefautlNameSpacePrefix = Binder.DefaultNSPrefix;
+      construct.DefaultNameSpacePrefix = Binder.DefaultNSPrefix;
       var InsertMode = Binder.InsertAt;
       construct.InsertMode = InsertMode;
       construct.SpecifiedNodeName = Binder.SpecifiedNode;

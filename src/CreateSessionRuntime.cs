@@ -50,7 +50,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
         session.RootNode = binder.RootNodeName;
         session.RootNodeValue = binder.RootNodeValue;
         session.DefaultNameSpace = binder.DefaultNS;
-        session.DefautlNameSpacePrefix = binder.DefaultNSPrefix;
+        session.DefaultNameSpacePrefix = binder.DefaultNSPrefix;
 
         session.Attributes = new NameValueCollection();
         var attributes = binder.AttributeCollection;

@@ -39,7 +39,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
           session.RootNode = Binder.RootNodeName;
           session.RootNodeValue = Binder.RootNodeValue;
           session.DefaultNameSpace = Binder.DefaultNS;
-          session.DefautlNameSpacePrefix = Binder.DefaultNSPrefix;
+          session.DefaultNameSpacePrefix = Binder.DefaultNSPrefix;
 
           session.Attributes = new NameValueCollection();
           foreach (var attribute in Binder.AttributeCollection) {

@@ -290,7 +290,7 @@ namespace BelveNex.Plugins.Xml.Client {
     XmlElement NewElement(string name, string value, XmlConstruct settings, XmlNode parent) {
       XmlElement element = String.IsNullOrEmpty(settings.DefaultNameSpace)
         ? document.CreateElement(parent.Prefix, name, parent.NamespaceURI)
-        : document.CreateElement(settings.DefautlNameSpacePrefix ?? "", name, settings.DefaultNameSpace);
+        : document.CreateElement(settings.DefaultNameSpacePrefix ?? "", name, settings.DefaultNameSpace);
       SetContent(element, value, settings.Attributes);
       return element;
     }

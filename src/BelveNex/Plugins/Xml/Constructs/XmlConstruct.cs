@@ -14,7 +14,7 @@ namespace BelveNex.Plugins.Xml.Constructs {
     public string RootNode { get; set; }
     public string RootNodeValue { get; set; }
     public string DefaultNameSpace { get; set; }
-    public string DefautlNameSpacePrefix { get; set; }
+    public string DefaultNameSpacePrefix { get; set; }
     public NameValueCollection Attributes { get; set; }
     public NameValueCollection NameSpace { get; set; }
   }
