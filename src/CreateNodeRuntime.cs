@@ -51,10 +51,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
       construct.NameSpace = new NameValueCollection();
       var namespaces = Binder.NamespaceCollection;
       foreach (var ns in namespaces) {
-        var namespacePair = new NameSpace();
-        namespacePair.Prefix = ns.Name;
-        namespacePair.Uri = ns.Value;
-        construct.NameSpace.Add(ExpandBelveNexString(namespacePair.Prefix), ExpandBelveNexString(namespacePair.Uri));
+        construct.NameSpace.Add(ExpandBelveNexString(ns.Name), ExpandBelveNexString(ns.Value));
       }
 
       Progress = 30;

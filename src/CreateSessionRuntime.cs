@@ -68,10 +68,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
       var namespaces = binder.NamespaceCollection;
       // Every entry is passed on, including one with an empty prefix, unlike in GetXmlClient.
       foreach (var ns in namespaces) {
-        var namespacePair = new NameSpace();
-        namespacePair.Prefix = ns.Name;
-        namespacePair.Uri = ns.Value;
-        session.NameSpace.Add(ExpandBelveNexString(namespacePair.Prefix), ExpandBelveNexString(namespacePair.Uri));
+        session.NameSpace.Add(ExpandBelveNexString(ns.Name), ExpandBelveNexString(ns.Value));
       }
 
       Progress = 60;

@@ -52,12 +52,9 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml
             NameValueCollection nameSpaceCollection = new NameValueCollection();
             foreach (NameValueData nameSpaceData in config.NamespaceCollection)
             {
-                NameSpace nameSpace = new NameSpace();
-                nameSpace.Prefix = nameSpaceData.Name;
-                nameSpace.Uri = nameSpaceData.Value;
                 // Prefix and URI are both expanded, so either may hold variables; a repeated
                 // prefix adds a second value under the same key.
-                nameSpaceCollection.Add(ExpandBelveNexString(nameSpace.Prefix), ExpandBelveNexString(nameSpace.Uri));
+                nameSpaceCollection.Add(ExpandBelveNexString(nameSpaceData.Name), ExpandBelveNexString(nameSpaceData.Value));
             }
 
             Progress = 30;

@@ -54,9 +54,6 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
           // Entries with an empty prefix are skipped here, whereas CreateSessionRuntime passes
           // every entry on.
           if (!String.IsNullOrEmpty(ns.Name)) {
-            var namespacePair = new NameSpace();
-            namespacePair.Prefix = ns.Name;
-            namespacePair.Uri = ns.Value;
             session.NameSpace.Add(ExpandBelveNexString(ns.Name), ExpandBelveNexString(ns.Value));
           }
         }
