@@ -30,27 +30,22 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
       construct.NodeName = Binder.RNewNode;
       construct.NodeValue = Binder.NewValue;
 
-      var ExistMode = Binder.NodeExist;
-      construct.ExistMode = ExistMode;
+      construct.ExistMode = Binder.NodeExist;
       construct.DefaultNameSpace = Binder.DefaultNS;
       construct.DefaultNameSpacePrefix = Binder.DefaultNSPrefix;
-      var InsertMode = Binder.InsertAt;
-      construct.InsertMode = InsertMode;
+      construct.InsertMode = Binder.InsertAt;
       construct.SpecifiedNodeName = Binder.SpecifiedNode;
-      var NotExist = Binder.SpecifiedNodeNotExist;
-      construct.NotExistMode = NotExist;
+      construct.NotExistMode = Binder.SpecifiedNodeNotExist;
 
       construct.Attributes = new NameValueCollection();
-      var attributes = Binder.AttributeCollection;
       // Names and values are expanded with ExpandBelveNexString. A repeated attribute name is kept
       // once, with its values joined by a comma.
-      foreach (var attribute in attributes) {
+      foreach (var attribute in Binder.AttributeCollection) {
         construct.Attributes.Add(ExpandBelveNexString(attribute.Name), ExpandBelveNexString(attribute.Value));
       }
 
       construct.NameSpace = new NameValueCollection();
-      var namespaces = Binder.NamespaceCollection;
-      foreach (var ns in namespaces) {
+      foreach (var ns in Binder.NamespaceCollection) {
         construct.NameSpace.Add(ExpandBelveNexString(ns.Name), ExpandBelveNexString(ns.Value));
       }
 

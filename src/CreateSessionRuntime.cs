@@ -53,10 +53,9 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
         session.DefaultNameSpacePrefix = binder.DefaultNSPrefix;
 
         session.Attributes = new NameValueCollection();
-        var attributes = binder.AttributeCollection;
         // Names and values are expanded first. NameValueCollection keeps a repeated name by
         // joining its values with a comma.
-        foreach (var attribute in attributes) {
+        foreach (var attribute in binder.AttributeCollection) {
           session.Attributes.Add(ExpandBelveNexString(attribute.Name), ExpandBelveNexString(attribute.Value));
         }
       } else {
@@ -65,9 +64,8 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
       }
 
       session.NameSpace = new NameValueCollection();
-      var namespaces = binder.NamespaceCollection;
       // Every entry is passed on, including one with an empty prefix, unlike in GetXmlClient.
-      foreach (var ns in namespaces) {
+      foreach (var ns in binder.NamespaceCollection) {
         session.NameSpace.Add(ExpandBelveNexString(ns.Name), ExpandBelveNexString(ns.Value));
       }
 

@@ -37,8 +37,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
       // Parameter names and values are expanded before they reach the transform. A repeated name
       // keeps both values, joined by a comma.
       NameValueCollection customxsl = new NameValueCollection();
-      var list = Binder.XsltCollection;
-      foreach (var pair in list) {
+      foreach (var pair in Binder.XsltCollection) {
         customxsl.Add(ExpandBelveNexString(pair.Name), ExpandBelveNexString(pair.Value));
       }
 

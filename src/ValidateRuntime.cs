@@ -21,8 +21,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
       ValidationMode type = Binder.ValidationType;
 
       List<string> schemas = new List<string>();
-      var list = Binder.SchemaCollection;
-      foreach (var pair in list) {
+      foreach (var pair in Binder.SchemaCollection) {
         schemas.Add(ExpandBelveNexString(pair.FileName));
       }
 
@@ -36,10 +35,9 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
 
         Progress = 60;
 
-        string err = string.Empty;
         // A non-empty string from Validate means the document failed. Its text becomes the message
         // of the validation error.
-        err = smSession.Validate(type, schemas);
+        string err = smSession.Validate(type, schemas);
         if (!String.IsNullOrEmpty(err))
           throw new ActivityException(XmlErrors.XML_ERROR_VALIDATION_FAILED, Resources.Plugins.Xml.R.ErrorXmlValidationFailed_f, err);
 
