@@ -46,7 +46,7 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
       else
         Log(Resources.Plugins.Xml.R.ActivityRunningXmlSave, SessionName, SaveMode.ToString().ToLower(), XmlDestination);
 
-      XmlClient smSession = GetSession(SessionName) as XmlClient; ;
+      XmlClient smSession = GetSession(SessionName) as XmlClient;
 
       Progress = 60;
 

@@ -72,12 +72,6 @@ namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml {
     /// rely on this, so code after their catch blocks never runs with a missing result.
     /// </summary>
     protected void GetException(Exception e, ErrorArgs args) {
-      string exMsg;
-      if (!String.IsNullOrEmpty(e.Message))
-        exMsg = e.Message.ToLower();
-      else
-        exMsg = String.Empty;
-
       throw new ActivityException(Actions.XmlErrors.XML_ERROR_FAILED, Resources.Plugins.Xml.R.ErrorXmlFailed_f, e.Message);
     }
     #endregion
