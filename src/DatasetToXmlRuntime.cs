@@ -11,7 +11,7 @@ using BelveNex.Plugins.Xml.Binders.Xml;
 namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml
 {
     /// <summary>
-    /// Runtime class of DatasetToXmlActivity, used to adapt DatasetToXmlBInder class
+    /// Runtime class of DatasetToXmlActivity, used to adapt DatasetToXmlBinder class
     /// </summary>
     [ActivityRuntime(Executes = typeof(DatasetToXmlActivity))]
     public class DatasetToXmlRuntime : ActivityRuntime

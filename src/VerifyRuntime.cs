@@ -12,7 +12,7 @@ using BelveNex.Resources.Plugins.Xml;
 namespace BelveNex.Plugins.Xml.Runtime.Activities.Xml
 {
     /// <summary>
-    /// Runtime class of .Xml verify, used adapt VerifyBinder class
+    /// Runtime class of .Xml verify, used to adapt VerifyBinder class
     /// </summary>
     [ActivityRuntime(Executes = typeof(VerifyActivity))]
     public class VerifyRuntime : XmlRuntime
